@@ -1,0 +1,550 @@
+using System;
+using GeneXus.Application;
+using GeneXus.Data.NTier;
+using GeneXus.Data.NTier.SQLServer;
+using GeneXus.Procedure;
+using GeneXus.Utils;
+using GeneXus.Programs;
+namespace GeneXus.Programs
+{
+	public class procesaracksobreee : GXProcedure
+	{
+		public procesaracksobreee( )
+		{
+			context = new GxContext( ) ;
+			DataStoreUtil.LoadDataStores( context);
+			dsCouldAPP = context.GetDataStore("CouldAPP");
+			dsDefault = context.GetDataStore("Default");
+			IsMain = true ;
+			context.SetDefaultTheme("Classic");
+		}
+
+		public procesaracksobreee( IGxContext context )
+		{
+			this.context = context;
+			IsMain = false;
+			dsCouldAPP = context.GetDataStore("CouldAPP");
+			dsDefault = context.GetDataStore("Default");
+		}
+
+		public void release( )
+		{
+		}
+
+		public void execute( long aP0_empresaID ,
+							 long aP1_MailMensajeId ,
+							 out string aP2_errorMsg ,
+							 out bool aP3_error )
+		{
+			this.AV10empresaID = aP0_empresaID;
+			this.AV18MailMensajeId = aP1_MailMensajeId;
+			this.AV19errorMsg = "" ;
+			this.AV12error = false ;
+			initialize();
+			executePrivate();
+			aP2_errorMsg=this.AV19errorMsg;
+			aP3_error=this.AV12error;
+		}
+
+		public bool executeUdp( long aP0_empresaID ,
+								long aP1_MailMensajeId ,
+								out string aP2_errorMsg )
+		{
+			// Returns the error flag; the out parameter aP3_error is the instance field,
+			// overwritten by execute.
+			execute(aP0_empresaID, aP1_MailMensajeId, out aP2_errorMsg, out aP3_error);
+			return AV12error ;
+		}
+
+		public void executeSubmit( long aP0_empresaID ,
+								   long aP1_MailMensajeId ,
+								   out string aP2_errorMsg ,
+								   out bool aP3_error )
+		{
+			procesaracksobreee objprocesaracksobreee;
+			objprocesaracksobreee = new procesaracksobreee();
+			objprocesaracksobreee.AV10empresaID = aP0_empresaID;
+			objprocesaracksobreee.AV18MailMensajeId = aP1_MailMensajeId;
+			objprocesaracksobreee.AV19errorMsg = "" ;
+			objprocesaracksobreee.AV12error = false ;
+			objprocesaracksobreee.context.SetSubmitInitialConfig(context);
+			objprocesaracksobreee.initialize();
+			// The copy runs on a pool thread, so the out values returned here are the initial ""
+			// and false, never the outcome of the processing.
+			System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(executePrivateCatch),objprocesaracksobreee);
+			aP2_errorMsg=this.AV19errorMsg;
+			aP3_error=this.AV12error;
+		}
+
+		private void executePrivateCatch( object stateInfo )
+		{
+			try
+			{
+				((procesaracksobreee)stateInfo).executePrivate();
+			}
+			catch ( Exception e )
+			{
+				GXUtil.SaveToEventLog("Design", e);
+				// The exception is rethrown after logging on a pool thread, where nothing catches
+				// it.
+				throw e;
+			}
+		}
+
+		void executePrivate( )
+		{
+			AV19errorMsg = "";
+			/* Using cursor P003S2 */
+			pr_default.execute(0, new Object[] {AV10empresaID, AV18MailMensajeId});
+			// The loop runs once per attachment row of the message; each pass overwrites AV9XML,
+			// AV8ACKSobre and the RUT values, so with several attachments only the last one parsed
+			// drives the envelope update below.
+			while ( (pr_default.getStatus(0) != 101) )
+			{
+				A282MailMensajeId = P003S2_A282MailMensajeId[0];
+				A1EmpresaId = P003S2_A1EmpresaId[0];
+				A293MailMensajeBodyAttachmentFileN = P003S2_A293MailMensajeBodyAttachmentFileN[0];
+				A294MailMensajeBodyAttachmentFileT = P003S2_A294MailMensajeBodyAttachmentFileT[0];
+				A291MailMensajeBodyAttachmentId = P003S2_A291MailMensajeBodyAttachmentId[0];
+				A292MailMensajeBodyAttachmentFile = P003S2_A292MailMensajeBodyAttachmentFile[0];
+				new prcdebugfile(context ).execute(  AV36Pgmname,  A292MailMensajeBodyAttachmentFile) ;
+				// An empty attachment body sets the error flag, and nothing from the second step
+				// on runs, but the flag is not reset by later attachments in this loop.
+				if ( ! String.IsNullOrEmpty(StringUtil.RTrim( A292MailMensajeBodyAttachmentFile)) )
+				{
+					new prcgetparm(context ).execute(  "MAILCARPETAENVIOADJUNTOS", out  AV31MailCarpetaEnviosAdjunto) ;
+					new prccrearadjuntospunto(context ).execute( ref  A1EmpresaId, ref  A282MailMensajeId) ;
+					// The path is the configured folder plus "name.type"; a folder value without a
+					// trailing separator yields a path glued to the file name, e.g. "dir" + "ack"
+					// + "." + "xml" gives "dirack.xml".
+					AV30Adjunto = AV31MailCarpetaEnviosAdjunto + StringUtil.Trim( A293MailMensajeBodyAttachmentFileN) + "." + StringUtil.Trim( A294MailMensajeBodyAttachmentFileT);
+					new prccargararchivo(context ).execute(  AV30Adjunto, out  AV9XML, out  AV19errorMsg, out  AV12error) ;
+					GXt_char1 = AV23archivoDelEsquema;
+					// The schema directory and the schema file name are read as two parameters and
+					// joined in the second step, so DIRECTORIOESQUEMAS must end with its own
+					// separator.
+					new prcgetparm(context ).execute(  "DIRECTORIOESQUEMAS", out  GXt_char1) ;
+					AV23archivoDelEsquema = StringUtil.Trim( GXt_char1);
+					GXt_char1 = AV24nameSpace;
+					new prcgetparm(context ).execute(  "NAMESPACECFE", out  GXt_char1) ;
+					AV24nameSpace = StringUtil.Trim( GXt_char1);
+					GXt_char1 = AV23archivoDelEsquema;
+					new prcgetparm(context ).execute(  "XSDACKSOBREEE", out  GXt_char1) ;
+					AV23archivoDelEsquema = StringUtil.Trim( AV23archivoDelEsquema) + StringUtil.Trim( GXt_char1);
+					// Validation is skipped when loading the file already failed, so AV19errorMsg
+					// keeps the load error instead of being overwritten by the schema check.
+					if ( ! AV12error )
+					{
+						GXt_boolean2 = AV12error;
+						new verificarelesquema(context ).execute(  AV23archivoDelEsquema,  AV24nameSpace,  AV9XML, out  AV19errorMsg, out  GXt_boolean2) ;
+						AV12error = GXt_boolean2;
+					}
+					if ( ! AV12error )
+					{
+						AV8ACKSobre.FromXml(AV9XML, "");
+						AV13NomSobreOriginal = StringUtil.Trim( AV8ACKSobre.gxTpr_Caratula.gxTpr_Nomarch);
+						// The name is cut after the first underscore; e.g. "Sob_123_X" gives desde
+						// 5, largo 5, result "123_X". Without an underscore StringSearch returns
+						// 0, desde is 1 and the whole name is kept.
+						AV14desde = (short)(StringUtil.StringSearch( AV13NomSobreOriginal, "_", 1)+1);
+						AV15largo = (short)(StringUtil.Len( AV13NomSobreOriginal)-AV14desde+1);
+						AV13NomSobreOriginal = StringUtil.Upper( StringUtil.Substring( AV13NomSobreOriginal, AV14desde, AV15largo));
+						// Both RUTs are parsed with "." as decimal separator and truncated to
+						// long; a non-numeric value parses to 0, which then matches no company
+						// below.
+						AV27SobreEERUTEmisor = (long)(NumberUtil.Val( AV8ACKSobre.gxTpr_Caratula.gxTpr_Rucemisor, "."));
+						AV28SobreEERUTReceptor = (long)(NumberUtil.Val( AV8ACKSobre.gxTpr_Caratula.gxTpr_Rucreceptor, "."));
+					}
+				}
+				else
+				{
+					AV19errorMsg = "Mail Mensaje Body Attachment File Es Vacio";
+					AV12error = true;
+				}
+				pr_default.readNext(0);
+			}
+			pr_default.close(0);
+			if ( ! AV12error )
+			{
+				// Defaults to the caller's company; the lookup by issuer RUT replaces it with the
+				// last matching company, and with no match it is forced to 0 instead of keeping
+				// the caller's id.
+				AV32LecturaEmpresaID = AV10empresaID;
+				AV37GXLvl46 = 0;
+				/* Using cursor P003S3 */
+				pr_default.execute(1, new Object[] {AV27SobreEERUTEmisor});
+				while ( (pr_default.getStatus(1) != 101) )
+				{
+					A169EmpresaRUC = P003S3_A169EmpresaRUC[0];
+					A1EmpresaId = P003S3_A1EmpresaId[0];
+					AV37GXLvl46 = 1;
+					AV32LecturaEmpresaID = A1EmpresaId;
+					pr_default.readNext(1);
+				}
+				pr_default.close(1);
+				if ( AV37GXLvl46 == 0 )
+				{
+					AV32LecturaEmpresaID = 0;
+				}
+				AV38GXLvl53 = 0;
+				/* Using cursor P003S4 */
+				pr_default.execute(2, new Object[] {AV32LecturaEmpresaID, AV8ACKSobre.gxTpr_Caratula.gxTpr_Idemisor, AV27SobreEERUTEmisor, AV28SobreEERUTReceptor});
+				while ( (pr_default.getStatus(2) != 101) )
+				{
+					A360SobreEEExterno = P003S4_A360SobreEEExterno[0];
+					A303SobreEERUTReceptor = P003S4_A303SobreEERUTReceptor[0];
+					n303SobreEERUTReceptor = P003S4_n303SobreEERUTReceptor[0];
+					A304SobreEERUTEmisor = P003S4_A304SobreEERUTEmisor[0];
+					n304SobreEERUTEmisor = P003S4_n304SobreEERUTEmisor[0];
+					A236SobreEEId = P003S4_A236SobreEEId[0];
+					n236SobreEEId = P003S4_n236SobreEEId[0];
+					A1EmpresaId = P003S4_A1EmpresaId[0];
+					A241SobreEEEstado = P003S4_A241SobreEEEstado[0];
+					n241SobreEEEstado = P003S4_n241SobreEEEstado[0];
+					A243SobreEEACKCFERecGen = P003S4_A243SobreEEACKCFERecGen[0];
+					n243SobreEEACKCFERecGen = P003S4_n243SobreEEACKCFERecGen[0];
+					A242SobreEEACKSobreRecGen = P003S4_A242SobreEEACKSobreRecGen[0];
+					n242SobreEEACKSobreRecGen = P003S4_n242SobreEEACKSobreRecGen[0];
+					A244SobreEEACKSobre = P003S4_A244SobreEEACKSobre[0];
+					n244SobreEEACKSobre = P003S4_n244SobreEEACKSobre[0];
+					A237SobreEEFecha = P003S4_A237SobreEEFecha[0];
+					n237SobreEEFecha = P003S4_n237SobreEEFecha[0];
+					A308SobreeEENomArch = P003S4_A308SobreeEENomArch[0];
+					n308SobreeEENomArch = P003S4_n308SobreeEENomArch[0];
+					AV38GXLvl53 = 1;
+					// The state is copied from the acknowledgement as received; only "BS" also
+					// marks the per-invoice acknowledgement as generated.
+					A241SobreEEEstado = AV8ACKSobre.gxTpr_Detalle.gxTpr_Estado;
+					n241SobreEEEstado = false;
+					if ( StringUtil.StrCmp(A241SobreEEEstado, "BS") == 0 )
+					{
+						A243SobreEEACKCFERecGen = 1;
+						n243SobreEEACKCFERecGen = false;
+					}
+					A242SobreEEACKSobreRecGen = 1;
+					n242SobreEEACKSobreRecGen = false;
+					A244SobreEEACKSobre = AV9XML;
+					n244SobreEEACKSobre = false;
+					AV16SobreEEId = A236SobreEEId;
+					GXt_char1 = AV29FechaStr;
+					new prcconvertirfechadateastringnum(context ).execute(  A237SobreEEFecha, out  GXt_char1) ;
+					AV29FechaStr = GXt_char1;
+					GXt_char1 = A308SobreeEENomArch;
+					new numerica12string(context ).execute(  A304SobreEERUTEmisor, out  GXt_char1) ;
+					// The stored file name is rebuilt as "Sob_" + issuer RUT text + "_" + date
+					// text + "_" + envelope id, so it always reflects the row's current data
+					// rather than the name inside the acknowledgement.
+					A308SobreeEENomArch = "Sob_" + StringUtil.Trim( GXt_char1) + "_" + StringUtil.Trim( AV29FechaStr) + "_" + StringUtil.Trim( StringUtil.Str( (decimal)(A236SobreEEId), 10, 0));
+					n308SobreeEENomArch = false;
+					pr_default.execute(3, new Object[] {n241SobreEEEstado, A241SobreEEEstado, n243SobreEEACKCFERecGen, A243SobreEEACKCFERecGen, n242SobreEEACKSobreRecGen, A242SobreEEACKSobreRecGen, n244SobreEEACKSobre, A244SobreEEACKSobre, n308SobreeEENomArch, A308SobreeEENomArch, A1EmpresaId, n236SobreEEId, A236SobreEEId});
+					pr_default.close(3);
+					dsDefault.SmartCacheProvider.SetUpdated("SobreEE") ;
+					// Only the first matching envelope is updated; any further matches are left
+					// untouched.
+					if (true) break;
+				}
+				pr_default.close(2);
+				// No matching envelope is reported as an error, which also keeps the rejection
+				// reasons and invoices below from being touched.
+				if ( AV38GXLvl53 == 0 )
+				{
+					AV19errorMsg = "No se encontro el sobre";
+					AV12error = true;
+				}
+				if ( ! AV12error )
+				{
+					// AV16SobreEEId is only set inside the update loop, so this guard relies on a
+					// found envelope having a non-zero id.
+					if ( 0 != AV16SobreEEId )
+					{
+						// Existing rejection reasons for the envelope are deleted first so the
+						// insert loop below replaces them rather than adding duplicates.
+						pr_default.execute(4, new Object[] {AV32LecturaEmpresaID, AV16SobreEEId});
+						pr_default.close(4);
+						dsDefault.SmartCacheProvider.SetUpdated("SobreEERechazo") ;
+						AV40GXV1 = 1;
+						// Item is 1-based, hence the counter starting at 1 and running up to Count
+						// inclusive; an empty reason list just leaves the envelope with no
+						// reasons.
+						while ( AV40GXV1 <= AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Count )
+						{
+							AV17ACKMotivosRechazoCF = ((SdtACKMotivosRechazoCF)AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Item(AV40GXV1));
+							A1EmpresaId = AV32LecturaEmpresaID;
+							A236SobreEEId = AV16SobreEEId;
+							n236SobreEEId = false;
+							A207SobreEEMotivo = AV17ACKMotivosRechazoCF.gxTpr_Motivo;
+							A208SobreEEGlosa = AV17ACKMotivosRechazoCF.gxTpr_Glosa;
+							pr_default.execute(5, new Object[] {A1EmpresaId, n236SobreEEId, A236SobreEEId, A207SobreEEMotivo, A208SobreEEGlosa});
+							pr_default.close(5);
+							dsDefault.SmartCacheProvider.SetUpdated("SobreEERechazo") ;
+							// Status 1 after the insert is treated as a duplicate key: the error
+							// is recorded in Gx_err and Gx_emsg only, without setting AV12error or
+							// stopping the loop.
+							if ( (pr_default.getStatus(5) == 1) )
+							{
+								context.Gx_err = 1;
+								Gx_emsg = context.GetMessage( "GXM_noupdate", "");
+							}
+							else
+							{
+								context.Gx_err = 0;
+								Gx_emsg = "";
+							}
+							AV40GXV1 = (int)(AV40GXV1+1);
+						}
+						/* Using cursor P003S8 */
+						pr_default.execute(6, new Object[] {AV32LecturaEmpresaID, AV16SobreEEId});
+						while ( (pr_default.getStatus(6) != 101) )
+						{
+							A310FEFacturaEsExterna = P003S8_A310FEFacturaEsExterna[0];
+							n310FEFacturaEsExterna = P003S8_n310FEFacturaEsExterna[0];
+							A236SobreEEId = P003S8_A236SobreEEId[0];
+							n236SobreEEId = P003S8_n236SobreEEId[0];
+							A1EmpresaId = P003S8_A1EmpresaId[0];
+							A232FEEstadoEntreEmpresas = P003S8_A232FEEstadoEntreEmpresas[0];
+							n232FEEstadoEntreEmpresas = P003S8_n232FEEstadoEntreEmpresas[0];
+							A2FEFechaAlta = P003S8_A2FEFechaAlta[0];
+							A3FECabId = P003S8_A3FECabId[0];
+							// Only "AS" and "BS" change the invoice state; any other
+							// acknowledgement state rewrites each invoice with its current value.
+							if ( StringUtil.StrCmp(AV8ACKSobre.gxTpr_Detalle.gxTpr_Estado, "BS") == 0 )
+							{
+								A232FEEstadoEntreEmpresas = "BS";
+								n232FEEstadoEntreEmpresas = false;
+							}
+							if ( StringUtil.StrCmp(AV8ACKSobre.gxTpr_Detalle.gxTpr_Estado, "AS") == 0 )
+							{
+								A232FEEstadoEntreEmpresas = "AS";
+								n232FEEstadoEntreEmpresas = false;
+							}
+							pr_default.execute(7, new Object[] {n232FEEstadoEntreEmpresas, A232FEEstadoEntreEmpresas, A1EmpresaId, A2FEFechaAlta, A3FECabId});
+							pr_default.close(7);
+							dsDefault.SmartCacheProvider.SetUpdated("FEFactura") ;
+							pr_default.readNext(6);
+						}
+						pr_default.close(6);
+					}
+				}
+			}
+			// cleanup commits and, for a main instance, closes connections, so it runs on every
+			// path, including the error paths above; the commit keeps whatever writes were made
+			// before an error.
+			cleanup();
+		}
+
+		public void cleanup( )
+		{
+			context.CommitDataStores( "procesarACKSobreEE");
+			CloseOpenCursors();
+			if (IsMain)
+			{
+				context.CloseConnections();
+			}
+			exitApplication();
+		}
+
+		protected void CloseOpenCursors( )
+		{
+		}
+
+		public override void initialize( )
+		{
+			scmdbuf = "";
+			P003S2_A282MailMensajeId = new long[1] ;
+			P003S2_A1EmpresaId = new long[1] ;
+			P003S2_A293MailMensajeBodyAttachmentFileN = new string[] {""} ;
+			P003S2_A294MailMensajeBodyAttachmentFileT = new string[] {""} ;
+			P003S2_A291MailMensajeBodyAttachmentId = new long[1] ;
+			P003S2_A292MailMensajeBodyAttachmentFile = new string[] {""} ;
+			A293MailMensajeBodyAttachmentFileN = "";
+			A294MailMensajeBodyAttachmentFileT = "";
+			A292MailMensajeBodyAttachmentFile = "";
+			AV36Pgmname = "";
+			AV31MailCarpetaEnviosAdjunto = "";
+			AV30Adjunto = "";
+			AV9XML = "";
+			AV23archivoDelEsquema = "";
+			AV24nameSpace = "";
+			AV8ACKSobre = new SdtACKSobre(context);
+			AV13NomSobreOriginal = "";
+			P003S3_A169EmpresaRUC = new long[1] ;
+			P003S3_A1EmpresaId = new long[1] ;
+			P003S4_A360SobreEEExterno = new short[1] ;
+			P003S4_A303SobreEERUTReceptor = new long[1] ;
+			P003S4_n303SobreEERUTReceptor = new bool[] {false} ;
+			P003S4_A304SobreEERUTEmisor = new long[1] ;
+			P003S4_n304SobreEERUTEmisor = new bool[] {false} ;
+			P003S4_A236SobreEEId = new long[1] ;
+			P003S4_n236SobreEEId = new bool[] {false} ;
+			P003S4_A1EmpresaId = new long[1] ;
+			P003S4_A241SobreEEEstado = new string[] {""} ;
+			P003S4_n241SobreEEEstado = new bool[] {false} ;
+			P003S4_A243SobreEEACKCFERecGen = new short[1] ;
+			P003S4_n243SobreEEACKCFERecGen = new bool[] {false} ;
+			P003S4_A242SobreEEACKSobreRecGen = new short[1] ;
+			P003S4_n242SobreEEACKSobreRecGen = new bool[] {false} ;
+			P003S4_A244SobreEEACKSobre = new string[] {""} ;
+			P003S4_n244SobreEEACKSobre = new bool[] {false} ;
+			P003S4_A237SobreEEFecha = new DateTime[] {DateTime.MinValue} ;
+			P003S4_n237SobreEEFecha = new bool[] {false} ;
+			P003S4_A308SobreeEENomArch = new string[] {""} ;
+			P003S4_n308SobreeEENomArch = new bool[] {false} ;
+			A241SobreEEEstado = "";
+			A244SobreEEACKSobre = "";
+			A237SobreEEFecha = DateTime.MinValue;
+			A308SobreeEENomArch = "";
+			AV29FechaStr = "";
+			GXt_char1 = "";
+			AV17ACKMotivosRechazoCF = new SdtACKMotivosRechazoCF(context);
+			A207SobreEEMotivo = "";
+			A208SobreEEGlosa = "";
+			Gx_emsg = "";
+			P003S8_A310FEFacturaEsExterna = new short[1] ;
+			P003S8_n310FEFacturaEsExterna = new bool[] {false} ;
+			P003S8_A236SobreEEId = new long[1] ;
+			P003S8_n236SobreEEId = new bool[] {false} ;
+			P003S8_A1EmpresaId = new long[1] ;
+			P003S8_A232FEEstadoEntreEmpresas = new string[] {""} ;
+			P003S8_n232FEEstadoEntreEmpresas = new bool[] {false} ;
+			P003S8_A2FEFechaAlta = new DateTime[] {DateTime.MinValue} ;
+			P003S8_A3FECabId = new long[1] ;
+			A232FEEstadoEntreEmpresas = "";
+			A2FEFechaAlta = DateTime.MinValue;
+			pr_default = new DataStoreProvider(context, new procesaracksobreee__default(),
+				new Object[][] {
+					new Object[] {
+					P003S2_A282MailMensajeId, P003S2_A1EmpresaId, P003S2_A293MailMensajeBodyAttachmentFileN, P003S2_A294MailMensajeBodyAttachmentFileT, P003S2_A291MailMensajeBodyAttachmentId, P003S2_A292MailMensajeBodyAttachmentFile
+					}
+					, new Object[] {
+					P003S3_A169EmpresaRUC, P003S3_A1EmpresaId
+					}
+					, new Object[] {
+					P003S4_A360SobreEEExterno, P003S4_A303SobreEERUTReceptor, P003S4_n303SobreEERUTReceptor, P003S4_A304SobreEERUTEmisor, P003S4_n304SobreEERUTEmisor, P003S4_A236SobreEEId, P003S4_A1EmpresaId, P003S4_A241SobreEEEstado, P003S4_n241SobreEEEstado, P003S4_A243SobreEEACKCFERecGen,
+					P003S4_n243SobreEEACKCFERecGen, P003S4_A242SobreEEACKSobreRecGen, P003S4_n242SobreEEACKSobreRecGen, P003S4_A244SobreEEACKSobre, P003S4_n244SobreEEACKSobre, P003S4_A237SobreEEFecha, P003S4_n237SobreEEFecha, P003S4_A308SobreeEENomArch, P003S4_n308SobreeEENomArch
+					}
+					, new Object[] {
+					}
+					, new Object[] {
+					}
+					, new Object[] {
+					}
+					, new Object[] {
+					P003S8_A310FEFacturaEsExterna, P003S8_n310FEFacturaEsExterna, P003S8_A236SobreEEId, P003S8_n236SobreEEId, P003S8_A1EmpresaId, P003S8_A232FEEstadoEntreEmpresas, P003S8_n232FEEstadoEntreEmpresas, P003S8_A2FEFechaAlta, P003S8_A3FECabId
+					}
+					, new Object[] {
+					}
+				}
+			);
+			AV36Pgmname = "procesarACKSobreEE";
+			/* GeneXus formulas. */
+			AV36Pgmname = "procesarACKSobreEE";
+			context.Gx_err = 0;
+		}
+
+		private short AV14desde ;
+		private short AV15largo ;
+		private short AV37GXLvl46 ;
+		private short AV38GXLvl53 ;
+		private short A360SobreEEExterno ;
+		private short A243SobreEEACKCFERecGen ;
+		private short A242SobreEEACKSobreRecGen ;
+		private short A310FEFacturaEsExterna ;
+		private int AV40GXV1 ;
+		private int GX_INS41 ;
+		private long AV10empresaID ;
+		private long AV18MailMensajeId ;
+		private long A282MailMensajeId ;
+		private long A1EmpresaId ;
+		private long A291MailMensajeBodyAttachmentId ;
+		private long AV27SobreEERUTEmisor ;
+		private long AV28SobreEERUTReceptor ;
+		private long AV32LecturaEmpresaID ;
+		private long A169EmpresaRUC ;
+		private long A303SobreEERUTReceptor ;
+		private long A304SobreEERUTEmisor ;
+		private long A236SobreEEId ;
+		private long AV16SobreEEId ;
+		private long A3FECabId ;
+		private string scmdbuf ;
+		private string AV36Pgmname ;
+		private string A241SobreEEEstado ;
+		private string GXt_char1 ;
+		private string Gx_emsg ;
+		private string A232FEEstadoEntreEmpresas ;
+		private DateTime A237SobreEEFecha ;
+		private DateTime A2FEFechaAlta ;
+		private bool AV12error ;
+		private bool GXt_boolean2 ;
+		private bool n303SobreEERUTReceptor ;
+		private bool n304SobreEERUTEmisor ;
+		private bool n236SobreEEId ;
+		private bool n241SobreEEEstado ;
+		private bool n243SobreEEACKCFERecGen ;
+		private bool n242SobreEEACKSobreRecGen ;
+		private bool n244SobreEEACKSobre ;
+		private bool n237SobreEEFecha ;
+		private bool n308SobreeEENomArch ;
+		private bool n310FEFacturaEsExterna ;
+		private bool n232FEEstadoEntreEmpresas ;
+		private string AV9XML ;
+		private string A244SobreEEACKSobre ;
+		private string AV19errorMsg ;
+		private string A293MailMensajeBodyAttachmentFileN ;
+		private string A294MailMensajeBodyAttachmentFileT ;
+		private string AV31MailCarpetaEnviosAdjunto ;
+		private string AV30Adjunto ;
+		private string AV23archivoDelEsquema ;
+		private string AV24nameSpace ;
+		private string AV13NomSobreOriginal ;
+		private string A308SobreeEENomArch ;
+		private string AV29FechaStr ;
+		private string A207SobreEEMotivo ;
+		private string A208SobreEEGlosa ;
+		private string A292MailMensajeBodyAttachmentFile ;
+		private GeneXus.Data.IGxDataStore dsCouldAPP ;
+		private GeneXus.Data.IGxDataStore dsDefault ;
+		private IDataStoreProvider pr_default ;
+		private long[] P003S2_A282MailMensajeId ;
+		private long[] P003S2_A1EmpresaId ;
+		private string[] P003S2_A293MailMensajeBodyAttachmentFileN ;
+		private string[] P003S2_A294MailMensajeBodyAttachmentFileT ;
+		private long[] P003S2_A291MailMensajeBodyAttachmentId ;
+		private string[] P003S2_A292MailMensajeBodyAttachmentFile ;
+		private long[] P003S3_A169EmpresaRUC ;
+		private long[] P003S3_A1EmpresaId ;
+		private short[] P003S4_A360SobreEEExterno ;
+		private long[] P003S4_A303SobreEERUTReceptor ;
+		private bool[] P003S4_n303SobreEERUTReceptor ;
+		private long[] P003S4_A304SobreEERUTEmisor ;
+		private bool[] P003S4_n304SobreEERUTEmisor ;
+		private long[] P003S4_A236SobreEEId ;
+		private bool[] P003S4_n236SobreEEId ;
+		private long[] P003S4_A1EmpresaId ;
+		private string[] P003S4_A241SobreEEEstado ;
+		private bool[] P003S4_n241SobreEEEstado ;
+		private short[] P003S4_A243SobreEEACKCFERecGen ;
+		private bool[] P003S4_n243SobreEEACKCFERecGen ;
+		private short[] P003S4_A242SobreEEACKSobreRecGen ;
+		private bool[] P003S4_n242SobreEEACKSobreRecGen ;
+		private string[] P003S4_A244SobreEEACKSobre ;
+		private bool[] P003S4_n244SobreEEACKSobre ;
+		private DateTime[] P003S4_A237SobreEEFecha ;
+		private bool[] P003S4_n237SobreEEFecha ;
+		private string[] P003S4_A308SobreeEENomArch ;
+		private bool[] P003S4_n308SobreeEENomArch ;
+		private short[] P003S8_A310FEFacturaEsExterna ;
+		private bool[] P003S8_n310FEFacturaEsExterna ;
+		private long[] P003S8_A236SobreEEId ;
+		private bool[] P003S8_n236SobreEEId ;
+		private long[] P003S8_A1EmpresaId ;
+		private string[] P003S8_A232FEEstadoEntreEmpresas ;
+		private bool[] P003S8_n232FEEstadoEntreEmpresas ;
+		private DateTime[] P003S8_A2FEFechaAlta ;
+		private long[] P003S8_A3FECabId ;
+		private string aP2_errorMsg ;
+		private bool aP3_error ;
+		private SdtACKSobre AV8ACKSobre ;
+		private SdtACKMotivosRechazoCF AV17ACKMotivosRechazoCF ;
+	}
+
+}
