@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using GeneXus.Application;
 using GeneXus.Data.NTier;
 using GeneXus.Data.NTier.SQLServer;
@@ -545,6 +546,191 @@ namespace GeneXus.Programs
 		private bool aP3_error ;
 		private SdtACKSobre AV8ACKSobre ;
 		private SdtACKMotivosRechazoCF AV17ACKMotivosRechazoCF ;
+	}
+
+	public class procesaracksobreee__default : DataStoreHelperBase, IDataStoreHelper
+	{
+		public ICursor[] getCursors( )
+		{
+			cursorDefinitions();
+			return new Cursor[] {
+			 new ForEachCursor(def[0])
+			,new ForEachCursor(def[1])
+			,new ForEachCursor(def[2])
+			,new UpdateCursor(def[3])
+			,new UpdateCursor(def[4])
+			,new UpdateCursor(def[5])
+			,new ForEachCursor(def[6])
+			,new UpdateCursor(def[7])
+			};
+		}
+
+		private static CursorDef[] def;
+		private void cursorDefinitions( )
+		{
+			if ( def == null )
+			{
+				Object[] prmP003S2 ;
+				prmP003S2 = new Object[] {
+				new Object[] {"@AV10empresaID",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@AV18MailMensajeId",SqlDbType.Decimal,12,0}
+				};
+				Object[] prmP003S3 ;
+				prmP003S3 = new Object[] {
+				new Object[] {"@AV27SobreEERUTEmisor",SqlDbType.Decimal,12,0}
+				};
+				Object[] prmP003S4 ;
+				prmP003S4 = new Object[] {
+				new Object[] {"@AV32LecturaEmpresaID",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@AV8ACKSo_1Caratula_1Idemisor",SqlDbType.Decimal,10,0} ,
+				new Object[] {"@AV27SobreEERUTEmisor",SqlDbType.Decimal,12,0} ,
+				new Object[] {"@AV28SobreEERUTReceptor",SqlDbType.Decimal,12,0}
+				};
+				Object[] prmP003S5 ;
+				prmP003S5 = new Object[] {
+				new Object[] {"@SobreEEEstado",SqlDbType.Char,2,0} ,
+				new Object[] {"@SobreEEACKCFERecGen",SqlDbType.SmallInt,1,0} ,
+				new Object[] {"@SobreEEACKSobreRecGen",SqlDbType.SmallInt,1,0} ,
+				new Object[] {"@SobreEEACKSobre",SqlDbType.VarChar,2097152,0} ,
+				new Object[] {"@SobreeEENomArch",SqlDbType.VarChar,200,0} ,
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@SobreEEId",SqlDbType.Decimal,10,0}
+				};
+				Object[] prmP003S6 ;
+				prmP003S6 = new Object[] {
+				new Object[] {"@AV32LecturaEmpresaID",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@AV16SobreEEId",SqlDbType.Decimal,10,0}
+				};
+				Object[] prmP003S7 ;
+				prmP003S7 = new Object[] {
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@SobreEEId",SqlDbType.Decimal,10,0} ,
+				new Object[] {"@SobreEEMotivo",SqlDbType.VarChar,5,0} ,
+				new Object[] {"@SobreEEGlosa",SqlDbType.VarChar,150,0}
+				};
+				Object[] prmP003S8 ;
+				prmP003S8 = new Object[] {
+				new Object[] {"@AV32LecturaEmpresaID",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@AV16SobreEEId",SqlDbType.Decimal,10,0}
+				};
+				Object[] prmP003S9 ;
+				prmP003S9 = new Object[] {
+				new Object[] {"@FEEstadoEntreEmpresas",SqlDbType.Char,2,0} ,
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@FEFechaAlta",SqlDbType.Date,8,0} ,
+				new Object[] {"@FECabId",SqlDbType.Decimal,12,0}
+				};
+				def= new CursorDef[] {
+					new CursorDef("P003S2", "SELECT [MailMensajeId], [EmpresaId], [MailMensajeBodyAttachmentFileN], [MailMensajeBodyAttachmentFileT], [MailMensajeBodyAttachmentId], [MailMensajeBodyAttachmentFile] FROM [MailMensajeAdjuntos] WITH (NOLOCK) WHERE [EmpresaId] = @AV10empresaID and [MailMensajeId] = @AV18MailMensajeId ORDER BY [EmpresaId], [MailMensajeId], [MailMensajeBodyAttachmentId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this, prmP003S2,100, 0,false,false )
+					,new CursorDef("P003S3", "SELECT [EmpresaRUC], [EmpresaId] FROM [Empresa] WITH (NOLOCK) WHERE [EmpresaRUC] = @AV27SobreEERUTEmisor ORDER BY [EmpresaId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this, prmP003S3,100, 0,false,false )
+					,new CursorDef("P003S4", "SELECT [SobreEEExterno], [SobreEERUTReceptor], [SobreEERUTEmisor], [SobreEEId], [EmpresaId], [SobreEEEstado], [SobreEEACKCFERecGen], [SobreEEACKSobreRecGen], [SobreEEACKSobre], [SobreEEFecha], [SobreeEENomArch] FROM [SobreEE] WITH (UPDLOCK) WHERE [EmpresaId] = @AV32LecturaEmpresaID and [SobreEEId] = @AV8ACKSo_1Caratula_1Idemisor and [SobreEERUTEmisor] = @AV27SobreEERUTEmisor and [SobreEERUTReceptor] = @AV28SobreEERUTReceptor and [SobreEEExterno] = 0 ORDER BY [EmpresaId], [SobreEEId] ",true, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this, prmP003S4,1, 0,true,true )
+					,new CursorDef("P003S5", "UPDATE [SobreEE] SET [SobreEEEstado]=@SobreEEEstado, [SobreEEACKCFERecGen]=@SobreEEACKCFERecGen, [SobreEEACKSobreRecGen]=@SobreEEACKSobreRecGen, [SobreEEACKSobre]=@SobreEEACKSobre, [SobreeEENomArch]=@SobreeEENomArch  WHERE [EmpresaId] = @EmpresaId AND [SobreEEId] = @SobreEEId", GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK,prmP003S5)
+					,new CursorDef("P003S6", "DELETE FROM [SobreEERechazo]  WHERE [EmpresaId] = @AV32LecturaEmpresaID and [SobreEEId] = @AV16SobreEEId", GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK,prmP003S6)
+					,new CursorDef("P003S7", "INSERT INTO [SobreEERechazo]([EmpresaId], [SobreEEId], [SobreEEMotivo], [SobreEEGlosa]) VALUES(@EmpresaId, @SobreEEId, @SobreEEMotivo, @SobreEEGlosa)", GxErrorMask.GX_NOMASK,prmP003S7)
+					,new CursorDef("P003S8", "SELECT [FEFacturaEsExterna], [SobreEEId], [EmpresaId], [FEEstadoEntreEmpresas], [FEFechaAlta], [FECabId] FROM [FEFactura] WITH (UPDLOCK) WHERE ([EmpresaId] = @AV32LecturaEmpresaID and [SobreEEId] = @AV16SobreEEId) AND ([FEFacturaEsExterna] = 0) ORDER BY [EmpresaId], [SobreEEId] ",true, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this, prmP003S8,1, 0,true,false )
+					,new CursorDef("P003S9", "UPDATE [FEFactura] SET [FEEstadoEntreEmpresas]=@FEEstadoEntreEmpresas  WHERE [EmpresaId] = @EmpresaId AND [FEFechaAlta] = @FEFechaAlta AND [FECabId] = @FECabId", GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK,prmP003S9)
+				};
+			}
+		}
+
+		public void getResults( int cursor ,
+								IFieldGetter rslt ,
+								Object[] buf )
+		{
+			switch ( cursor )
+			{
+				case 0 :
+					((long[]) buf[0])[0] = rslt.getLong(1) ;
+					((long[]) buf[1])[0] = rslt.getLong(2) ;
+					((string[]) buf[2])[0] = rslt.getVarchar(3) ;
+					((string[]) buf[3])[0] = rslt.getVarchar(4) ;
+					((long[]) buf[4])[0] = rslt.getLong(5) ;
+					((string[]) buf[5])[0] = rslt.getVarchar(6) ;
+					break;
+				case 1 :
+					((long[]) buf[0])[0] = rslt.getLong(1) ;
+					((long[]) buf[1])[0] = rslt.getLong(2) ;
+					break;
+				case 2 :
+					((short[]) buf[0])[0] = rslt.getShort(1) ;
+					((long[]) buf[1])[0] = rslt.getLong(2) ;
+					((bool[]) buf[2])[0] = rslt.wasNull(2);
+					((long[]) buf[3])[0] = rslt.getLong(3) ;
+					((bool[]) buf[4])[0] = rslt.wasNull(3);
+					((long[]) buf[5])[0] = rslt.getLong(4) ;
+					((long[]) buf[6])[0] = rslt.getLong(5) ;
+					((string[]) buf[7])[0] = rslt.getVarchar(6) ;
+					((bool[]) buf[8])[0] = rslt.wasNull(6);
+					((short[]) buf[9])[0] = rslt.getShort(7) ;
+					((bool[]) buf[10])[0] = rslt.wasNull(7);
+					((short[]) buf[11])[0] = rslt.getShort(8) ;
+					((bool[]) buf[12])[0] = rslt.wasNull(8);
+					((string[]) buf[13])[0] = rslt.getVarchar(9) ;
+					((bool[]) buf[14])[0] = rslt.wasNull(9);
+					((DateTime[]) buf[15])[0] = rslt.getGXDate(10) ;
+					((bool[]) buf[16])[0] = rslt.wasNull(10);
+					((string[]) buf[17])[0] = rslt.getVarchar(11) ;
+					((bool[]) buf[18])[0] = rslt.wasNull(11);
+					break;
+				case 6 :
+					((short[]) buf[0])[0] = rslt.getShort(1) ;
+					((bool[]) buf[1])[0] = rslt.wasNull(1);
+					((long[]) buf[2])[0] = rslt.getLong(2) ;
+					((bool[]) buf[3])[0] = rslt.wasNull(2);
+					((long[]) buf[4])[0] = rslt.getLong(3) ;
+					((string[]) buf[5])[0] = rslt.getVarchar(4) ;
+					((bool[]) buf[6])[0] = rslt.wasNull(4);
+					((DateTime[]) buf[7])[0] = rslt.getGXDate(5) ;
+					((long[]) buf[8])[0] = rslt.getLong(6) ;
+					break;
+			}
+		}
+
+		public void setParameters( int cursor ,
+								   IFieldSetter stmt ,
+								   Object[] parms )
+		{
+			switch ( cursor )
+			{
+				case 0 :
+				case 4 :
+				case 6 :
+					stmt.SetParameter(1, (long)parms[0]);
+					stmt.SetParameter(2, (long)parms[1]);
+					break;
+				case 1 :
+					stmt.SetParameter(1, (long)parms[0]);
+					break;
+				case 2 :
+					stmt.SetParameter(1, (long)parms[0]);
+					stmt.SetParameter(2, (long)parms[1]);
+					stmt.SetParameter(3, (long)parms[2]);
+					stmt.SetParameter(4, (long)parms[3]);
+					break;
+				case 3 :
+					// Each nullable column is set to NULL where its n-flag is true.
+					if ( (bool)parms[0] ) stmt.setNull( 1 , SqlDbType.Char ); else stmt.SetParameter(1, (string)parms[1]);
+					if ( (bool)parms[2] ) stmt.setNull( 2 , SqlDbType.SmallInt ); else stmt.SetParameter(2, (short)parms[3]);
+					if ( (bool)parms[4] ) stmt.setNull( 3 , SqlDbType.SmallInt ); else stmt.SetParameter(3, (short)parms[5]);
+					if ( (bool)parms[6] ) stmt.setNull( 4 , SqlDbType.VarChar ); else stmt.SetParameter(4, (string)parms[7]);
+					if ( (bool)parms[8] ) stmt.setNull( 5 , SqlDbType.VarChar ); else stmt.SetParameter(5, (string)parms[9]);
+					stmt.SetParameter(6, (long)parms[10]);
+					if ( (bool)parms[11] ) stmt.setNull( 7 , SqlDbType.Decimal ); else stmt.SetParameter(7, (long)parms[12]);
+					break;
+				case 5 :
+					stmt.SetParameter(1, (long)parms[0]);
+					if ( (bool)parms[1] ) stmt.setNull( 2 , SqlDbType.Decimal ); else stmt.SetParameter(2, (long)parms[2]);
+					stmt.SetParameter(3, (string)parms[3]);
+					stmt.SetParameter(4, (string)parms[4]);
+					break;
+				case 7 :
+					if ( (bool)parms[0] ) stmt.setNull( 1 , SqlDbType.Char ); else stmt.SetParameter(1, (string)parms[1]);
+					stmt.SetParameter(2, (long)parms[2]);
+					stmt.SetParameter(3, (DateTime)parms[3]);
+					stmt.SetParameter(4, (long)parms[4]);
+					break;
+			}
+		}
 	}
 
 }

@@ -1,0 +1,46 @@
+using System;
+using System.Globalization;
+using GeneXus.Application;
+using GeneXus.Procedure;
+namespace GeneXus.Programs {
+   /// <summary>
+   /// The date as "yyyyMMdd".
+   /// </summary>
+   public class prcconvertirfechadateastringnum : GXProcedure
+   {
+      public prcconvertirfechadateastringnum( IGxContext context )
+      {
+         this.context = context;
+         IsMain = false;
+      }
+
+      public void execute( DateTime aP0_Fecha ,
+                           out string aP1_FechaStr )
+      {
+         this.AV8Fecha = aP0_Fecha;
+         initialize();
+         executePrivate();
+         aP1_FechaStr=this.AV9FechaStr;
+      }
+
+      void executePrivate( )
+      {
+         AV9FechaStr = AV8Fecha.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+         cleanup();
+      }
+
+      public void cleanup( )
+      {
+         exitApplication();
+      }
+
+      public override void initialize( )
+      {
+         AV9FechaStr = "";
+      }
+
+      private DateTime AV8Fecha ;
+      private string AV9FechaStr ;
+   }
+
+}
