@@ -24,7 +24,7 @@ namespace GeneXus.Programs {
       public prcprocesarcorreosadjuntos( )
       {
          context = new GxContext( );
-         DataStoreUtil.LoadDataStores( (IGxContext)context);
+         DataStoreUtil.LoadDataStores( context);
          dsCouldAPP = context.GetDataStore("CouldAPP");
          dsDefault = context.GetDataStore("Default");
          IsMain = true;
@@ -150,7 +150,7 @@ namespace GeneXus.Programs {
             AV32GXLvl2 = 1;
             // Str with width 12 pads the id with leading spaces; 42 becomes ten spaces followed by
             // "42".
-            new prcdebugfile(context ).execute(  AV33Pgmname, "Recorre Attachments"+StringUtil.Str( (decimal)(A291MailMensajeBodyAttachmentId), 12, 0)) ;
+            new prcdebugfile(context ).execute(  AV33Pgmname, "Recorre Attachments"+StringUtil.Str( A291MailMensajeBodyAttachmentId, 12, 0)) ;
             // Error fields are reset for the row so no earlier state carries over.
             AV25error = false;
             AV19MailMensajeError = "";
@@ -196,7 +196,7 @@ namespace GeneXus.Programs {
                      GXt_boolean1 = (bool)(Convert.ToBoolean(AV18MailMensajeErrorBool));
                      // Handlers receive the company and message ids, not the attachment id.
                      new procesarsobreee(context ).execute(  A1EmpresaId,  A282MailMensajeId, out  AV19MailMensajeError, out  GXt_boolean1) ;
-                     AV18MailMensajeErrorBool = (short)(Convert.ToInt16(Convert.ToInt16(GXt_boolean1)));
+                     AV18MailMensajeErrorBool = Convert.ToInt16(GXt_boolean1);
                   }
                   // A repeated envelope is reported with error flag 1 yet stays processed, so the
                   // row is still marked processed.
@@ -243,7 +243,7 @@ namespace GeneXus.Programs {
             if ( AV27ErrCode == 2 )
             {
                AV19MailMensajeError = AV26ErrDes;
-               new prcdebugfile(context ).execute(  AV33Pgmname, "Error al procesar mail "+StringUtil.Str( (decimal)(A282MailMensajeId), 12, 0)) ;
+               new prcdebugfile(context ).execute(  AV33Pgmname, "Error al procesar mail "+StringUtil.Str( A282MailMensajeId, 12, 0)) ;
                new prcdebugfile(context ).execute(  AV33Pgmname, "El error es : "+ AV26ErrDes) ;
                // After an exception the attachment is never marked processed.
                AV24procesado = false;

@@ -24,7 +24,7 @@ namespace GeneXus.Programs {
       public prcverificaui( )
       {
          context = new GxContext( );
-         DataStoreUtil.LoadDataStores( (IGxContext)context);
+         DataStoreUtil.LoadDataStores( context);
          dsCouldAPP = context.GetDataStore("CouldAPP");
          dsDefault = context.GetDataStore("Default");
          IsMain = true;
@@ -118,10 +118,10 @@ namespace GeneXus.Programs {
             AV19GXLvl2 = 1;
             AV13UIMontoCotizacion = A187UIMontoCotizacion;
             // Skipping the division on a zero rate avoids a DivideByZeroException.
-            if ( AV13UIMontoCotizacion != Convert.ToDecimal( 0 ) )
+            if ( AV13UIMontoCotizacion != 0 )
             {
                // Amount in units: a total of 50000 at a rate of 5 gives 10000.
-               AV14TotalUI = (decimal)(AV15total/ (decimal)(AV13UIMontoCotizacion));
+               AV14TotalUI = AV15total / AV13UIMontoCotizacion;
             }
             // The query returns at most one row, so only the first is read.
             if (true) break;

@@ -116,7 +116,7 @@ namespace GeneXus.Programs {
                   pr_default.execute(4, new Object[] {AV22ACKCFE_Det.gxTpr_Estado, AV17LecturaEmpresaID, AV18SobreEEId, AV22ACKCFE_Det.gxTpr_Tipocfe, AV22ACKCFE_Det.gxTpr_Serie, AV22ACKCFE_Det.gxTpr_Nrocfe});
                   pr_default.close(4);
                   dsDefault.SmartCacheProvider.SetUpdated("FEFactura") ;
-                  AV21GXV1 = (int)(AV21GXV1+1);
+                  AV21GXV1 = AV21GXV1+1;
                }
             }
          }

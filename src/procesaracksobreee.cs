@@ -72,7 +72,7 @@ namespace GeneXus.Programs
 			objprocesaracksobreee.initialize();
 			// The copy runs on a pool thread, so the out values returned here are the initial ""
 			// and false, never the outcome of the processing.
-			System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(executePrivateCatch),objprocesaracksobreee);
+			System.Threading.ThreadPool.QueueUserWorkItem(executePrivateCatch,objprocesaracksobreee);
 			aP2_errorMsg=this.AV19errorMsg;
 			aP3_error=this.AV12error;
 		}
@@ -235,7 +235,7 @@ namespace GeneXus.Programs
 					// The stored file name is rebuilt as "Sob_" + issuer RUT text + "_" + date
 					// text + "_" + envelope id, so it always reflects the row's current data
 					// rather than the name inside the acknowledgement.
-					A308SobreeEENomArch = "Sob_" + StringUtil.Trim( GXt_char1) + "_" + StringUtil.Trim( AV29FechaStr) + "_" + StringUtil.Trim( StringUtil.Str( (decimal)(A236SobreEEId), 10, 0));
+					A308SobreeEENomArch = "Sob_" + StringUtil.Trim( GXt_char1) + "_" + StringUtil.Trim( AV29FechaStr) + "_" + StringUtil.Trim( StringUtil.Str( A236SobreEEId, 10, 0));
 					n308SobreeEENomArch = false;
 					pr_default.execute(3, new Object[] {n241SobreEEEstado, A241SobreEEEstado, n243SobreEEACKCFERecGen, A243SobreEEACKCFERecGen, n242SobreEEACKSobreRecGen, A242SobreEEACKSobreRecGen, n244SobreEEACKSobre, A244SobreEEACKSobre, n308SobreeEENomArch, A308SobreeEENomArch, A1EmpresaId, n236SobreEEId, A236SobreEEId});
 					pr_default.close(3);
@@ -269,7 +269,7 @@ namespace GeneXus.Programs
 						// reasons.
 						while ( AV40GXV1 <= AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Count )
 						{
-							AV17ACKMotivosRechazoCF = ((SdtACKMotivosRechazoCF)AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Item(AV40GXV1));
+							AV17ACKMotivosRechazoCF = AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Item(AV40GXV1);
 							A1EmpresaId = AV32LecturaEmpresaID;
 							A236SobreEEId = AV16SobreEEId;
 							n236SobreEEId = false;
@@ -291,7 +291,7 @@ namespace GeneXus.Programs
 								context.Gx_err = 0;
 								Gx_emsg = "";
 							}
-							AV40GXV1 = (int)(AV40GXV1+1);
+							AV40GXV1 = AV40GXV1+1;
 						}
 						/* Using cursor P003S8 */
 						pr_default.execute(6, new Object[] {AV32LecturaEmpresaID, AV16SobreEEId});

@@ -76,7 +76,7 @@ namespace GeneXus.Programs {
                pr_default.execute(1, new Object[] {A315FEFacturaAnuladaDGI, AV8empresaID, AV17CFE.gxTpr_Tipocfe, AV17CFE.gxTpr_Serie, AV17CFE.gxTpr_Nrocfe});
                pr_default.close(1);
                dsDefault.SmartCacheProvider.SetUpdated("FEFactura") ;
-               AV16GXV1 = (int)(AV16GXV1+1);
+               AV16GXV1 = AV16GXV1+1;
             }
          }
          cleanup();

@@ -79,7 +79,7 @@ namespace GeneXus.Programs {
             }
             pr_default.close(1);
             A1EmpresaId = AV8empresaID;
-            A236SobreEEId = (long)(AV17SobreEEId+1);
+            A236SobreEEId = AV17SobreEEId+1;
             A237SobreEEFecha = AV15EnvioCFE.gxTpr_Caratula.gxTpr_Fecha;
             A304SobreEERUTEmisor = (long)(NumberUtil.Val( AV15EnvioCFE.gxTpr_Caratula.gxTpr_Rucemisor, "."));
             A303SobreEERUTReceptor = (long)(NumberUtil.Val( AV15EnvioCFE.gxTpr_Caratula.gxTpr_Rutreceptor, "."));
