@@ -193,7 +193,6 @@ namespace GeneXus.Programs {
                   if ( AV34GXLvl22 == 0 )
                   {
                      new prcdebugfile(context ).execute(  AV33Pgmname, "Se va a procesar el Sobre EE") ;
-                     GXt_boolean1 = (bool)(Convert.ToBoolean(AV18MailMensajeErrorBool));
                      // Handlers receive the company and message ids, not the attachment id.
                      new procesarsobreee(context ).execute(  A1EmpresaId,  A282MailMensajeId, out  AV19MailMensajeError, out  GXt_boolean1) ;
                      AV18MailMensajeErrorBool = Convert.ToInt16(GXt_boolean1);
@@ -304,7 +303,6 @@ namespace GeneXus.Programs {
          P00AX2_A356MailMensajeBodyAttachmentFileP = new bool[] {false} ;
          A294MailMensajeBodyAttachmentFileT = "";
          A293MailMensajeBodyAttachmentFileN = "";
-         AV33Pgmname = "";
          AV22filename = "";
          AV23filenameUpper = "";
          P00AX3_A308SobreeEENomArch = new string[] {""} ;
@@ -326,7 +324,6 @@ namespace GeneXus.Programs {
             }
          );
          /* GeneXus formulas. */
-         AV33Pgmname = "prcProcesarCorreosAdjuntos";
          AV33Pgmname = "prcProcesarCorreosAdjuntos";
          context.Gx_err = 0;
       }

@@ -101,7 +101,6 @@ namespace GeneXus.Programs {
 
       void executePrivate( )
       {
-         GXt_char1 = "";
          // The limit comes from the TOPE_UI parameter as text and is parsed with "." as the
          // decimal separator, so "5000.5" reads as 5000.5.
          new prcgetparm(context ).execute( "TOPE_UI", out  GXt_char1) ;

@@ -120,25 +120,20 @@ namespace GeneXus.Programs
 					// + "." + "xml" gives "dirack.xml".
 					AV30Adjunto = AV31MailCarpetaEnviosAdjunto + StringUtil.Trim( A293MailMensajeBodyAttachmentFileN) + "." + StringUtil.Trim( A294MailMensajeBodyAttachmentFileT);
 					new prccargararchivo(context ).execute(  AV30Adjunto, out  AV9XML, out  AV19errorMsg, out  AV12error) ;
-					GXt_char1 = AV23archivoDelEsquema;
 					// The schema directory and the schema file name are read as two parameters and
 					// joined in the second step, so DIRECTORIOESQUEMAS must end with its own
 					// separator.
 					new prcgetparm(context ).execute(  "DIRECTORIOESQUEMAS", out  GXt_char1) ;
 					AV23archivoDelEsquema = StringUtil.Trim( GXt_char1);
-					GXt_char1 = AV24nameSpace;
 					new prcgetparm(context ).execute(  "NAMESPACECFE", out  GXt_char1) ;
 					AV24nameSpace = StringUtil.Trim( GXt_char1);
-					GXt_char1 = AV23archivoDelEsquema;
 					new prcgetparm(context ).execute(  "XSDACKSOBREEE", out  GXt_char1) ;
 					AV23archivoDelEsquema = StringUtil.Trim( AV23archivoDelEsquema) + StringUtil.Trim( GXt_char1);
 					// Validation is skipped when loading the file already failed, so AV19errorMsg
 					// keeps the load error instead of being overwritten by the schema check.
 					if ( ! AV12error )
 					{
-						GXt_boolean2 = AV12error;
-						new verificarelesquema(context ).execute(  AV23archivoDelEsquema,  AV24nameSpace,  AV9XML, out  AV19errorMsg, out  GXt_boolean2) ;
-						AV12error = GXt_boolean2;
+						new verificarelesquema(context ).execute(  AV23archivoDelEsquema,  AV24nameSpace,  AV9XML, out  AV19errorMsg, out  AV12error) ;
 					}
 					if ( ! AV12error )
 					{
@@ -227,10 +222,7 @@ namespace GeneXus.Programs
 					A244SobreEEACKSobre = AV9XML;
 					n244SobreEEACKSobre = false;
 					AV16SobreEEId = A236SobreEEId;
-					GXt_char1 = AV29FechaStr;
-					new prcconvertirfechadateastringnum(context ).execute(  A237SobreEEFecha, out  GXt_char1) ;
-					AV29FechaStr = GXt_char1;
-					GXt_char1 = A308SobreeEENomArch;
+					new prcconvertirfechadateastringnum(context ).execute(  A237SobreEEFecha, out  AV29FechaStr) ;
 					new numerica12string(context ).execute(  A304SobreEERUTEmisor, out  GXt_char1) ;
 					// The stored file name is rebuilt as "Sob_" + issuer RUT text + "_" + date
 					// text + "_" + envelope id, so it always reflects the row's current data
@@ -360,7 +352,6 @@ namespace GeneXus.Programs
 			A293MailMensajeBodyAttachmentFileN = "";
 			A294MailMensajeBodyAttachmentFileT = "";
 			A292MailMensajeBodyAttachmentFile = "";
-			AV36Pgmname = "";
 			AV31MailCarpetaEnviosAdjunto = "";
 			AV30Adjunto = "";
 			AV9XML = "";
@@ -436,7 +427,6 @@ namespace GeneXus.Programs
 					}
 				}
 			);
-			AV36Pgmname = "procesarACKSobreEE";
 			/* GeneXus formulas. */
 			AV36Pgmname = "procesarACKSobreEE";
 			context.Gx_err = 0;
@@ -475,7 +465,6 @@ namespace GeneXus.Programs
 		private DateTime A237SobreEEFecha ;
 		private DateTime A2FEFechaAlta ;
 		private bool AV12error ;
-		private bool GXt_boolean2 ;
 		private bool n303SobreEERUTReceptor ;
 		private bool n304SobreEERUTEmisor ;
 		private bool n236SobreEEId ;
