@@ -294,7 +294,6 @@ namespace GeneXus.Programs {
 
       public override void initialize( )
       {
-         scmdbuf = "";
          P00AX2_A291MailMensajeBodyAttachmentId = new long[1] ;
          P00AX2_A282MailMensajeId = new long[1] ;
          P00AX2_A1EmpresaId = new long[1] ;
@@ -339,7 +338,6 @@ namespace GeneXus.Programs {
       private long A282MailMensajeId ;
       private long A1EmpresaId ;
       private long A236SobreEEId ;
-      private string scmdbuf ;
       private string AV33Pgmname ;
       private bool AV24procesado ;
       private bool A356MailMensajeBodyAttachmentFileP ;
@@ -366,8 +364,6 @@ namespace GeneXus.Programs {
       private bool[] P00AX3_n308SobreeEENomArch ;
       private long[] P00AX3_A1EmpresaId ;
       private long[] P00AX3_A236SobreEEId ;
-      private bool aP3_procesado ;
-      private short aP4_MailMensajeErrorBool ;
       private string aP5_MailMensajeError ;
    }
 

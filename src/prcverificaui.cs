@@ -162,7 +162,6 @@ namespace GeneXus.Programs {
       public override void initialize( )
       {
          GXt_char1 = "";
-         scmdbuf = "";
          P00052_A186UIFechaCotizacion = new DateTime[] {DateTime.MinValue} ;
          P00052_A187UIMontoCotizacion = new decimal[1] ;
          A186UIFechaCotizacion = DateTime.MinValue;
@@ -184,7 +183,6 @@ namespace GeneXus.Programs {
       private decimal AV13UIMontoCotizacion ;
       private decimal AV14TotalUI ;
       private string GXt_char1 ;
-      private string scmdbuf ;
       private DateTime AV12FEIDDocFchEmis ;
       private DateTime A186UIFechaCotizacion ;
       private bool AV16supera ;

@@ -342,7 +342,6 @@ namespace GeneXus.Programs
 
 		public override void initialize( )
 		{
-			scmdbuf = "";
 			P003S2_A282MailMensajeId = new long[1] ;
 			P003S2_A1EmpresaId = new long[1] ;
 			P003S2_A293MailMensajeBodyAttachmentFileN = new string[] {""} ;
@@ -441,7 +440,6 @@ namespace GeneXus.Programs
 		private short A242SobreEEACKSobreRecGen ;
 		private short A310FEFacturaEsExterna ;
 		private int AV40GXV1 ;
-		private int GX_INS41 ;
 		private long AV10empresaID ;
 		private long AV18MailMensajeId ;
 		private long A282MailMensajeId ;
@@ -456,7 +454,6 @@ namespace GeneXus.Programs
 		private long A236SobreEEId ;
 		private long AV16SobreEEId ;
 		private long A3FECabId ;
-		private string scmdbuf ;
 		private string AV36Pgmname ;
 		private string A241SobreEEEstado ;
 		private string GXt_char1 ;
@@ -531,7 +528,6 @@ namespace GeneXus.Programs
 		private bool[] P003S8_n232FEEstadoEntreEmpresas ;
 		private DateTime[] P003S8_A2FEFechaAlta ;
 		private long[] P003S8_A3FECabId ;
-		private string aP2_errorMsg ;
 		private bool aP3_error ;
 		private SdtACKSobre AV8ACKSobre ;
 		private SdtACKMotivosRechazoCF AV17ACKMotivosRechazoCF ;
