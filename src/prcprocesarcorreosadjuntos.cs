@@ -262,7 +262,7 @@ namespace GeneXus.Programs {
             // are not served stale.
             dsDefault.SmartCacheProvider.SetUpdated("MailMensajeAdjuntos");
             // The three keys identify one attachment, so only the first row is handled.
-            if (true) break;
+            break;
          }
          pr_default.close(0);
          // When no row matches, nothing is updated and the error flag is set.

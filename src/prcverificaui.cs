@@ -123,7 +123,7 @@ namespace GeneXus.Programs {
                AV14TotalUI = AV15total / AV13UIMontoCotizacion;
             }
             // The query returns at most one row, so only the first is read.
-            if (true) break;
+            break;
          }
          pr_default.close(0);
          // With no rate found the amount counts as 0 units, so it exceeds the limit only when the

@@ -98,7 +98,7 @@ namespace GeneXus.Programs {
                pr_default.close(3);
                dsDefault.SmartCacheProvider.SetUpdated("SobreEE") ;
                AV18SobreEEId = A236SobreEEId;
-               if (true) break;
+               break;
             }
             pr_default.close(2);
             if ( AV20GXLvl52 == 0 )

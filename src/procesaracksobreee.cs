@@ -234,7 +234,7 @@ namespace GeneXus.Programs
 					dsDefault.SmartCacheProvider.SetUpdated("SobreEE") ;
 					// Only the first matching envelope is updated; any further matches are left
 					// untouched.
-					if (true) break;
+					break;
 				}
 				pr_default.close(2);
 				// No matching envelope is reported as an error, which also keeps the rejection

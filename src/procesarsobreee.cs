@@ -75,7 +75,7 @@ namespace GeneXus.Programs {
             while ( (pr_default.getStatus(1) != 101) )
             {
                AV17SobreEEId = P00043_A236SobreEEId[0];
-               if (true) break;
+               break;
             }
             pr_default.close(1);
             A1EmpresaId = AV8empresaID;
