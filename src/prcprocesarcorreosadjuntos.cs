@@ -133,8 +133,8 @@ namespace GeneXus.Programs {
       void executePrivate( )
       {
          AV24procesado = false;
-         // AV32GXLvl2 stays 0 when no attachment row matches the three keys.
-         AV32GXLvl2 = 0;
+         // AV32AdjuntoEncontrado stays 0 when no attachment row matches the three keys.
+         AV32AdjuntoEncontrado = 0;
          /* Using cursor P00AX2 */
          pr_default.execute(0, new Object[] {AV8empresaID, AV28MailMensajeId, AV29MailMensajeBodyAttachmentId});
          // The attachment row is read under UPDLOCK, which holds until the commit at the end, so a
@@ -147,7 +147,7 @@ namespace GeneXus.Programs {
             A294MailMensajeBodyAttachmentFileT = P00AX2_A294MailMensajeBodyAttachmentFileT[0];
             A293MailMensajeBodyAttachmentFileN = P00AX2_A293MailMensajeBodyAttachmentFileN[0];
             A356MailMensajeBodyAttachmentFileP = P00AX2_A356MailMensajeBodyAttachmentFileP[0];
-            AV32GXLvl2 = 1;
+            AV32AdjuntoEncontrado = 1;
             // Str with width 12 pads the id with leading spaces; 42 becomes ten spaces followed by
             // "42".
             new prcdebugfile(context ).execute(  AV33Pgmname, "Recorre Attachments"+StringUtil.Str( A291MailMensajeBodyAttachmentId, 12, 0)) ;
@@ -171,7 +171,7 @@ namespace GeneXus.Programs {
                if ( GxRegex.IsMatch(AV23filenameUpper,"^SOB_([0-9]{12})_([0-9]{8})_([0-9]*).XML$$") )
                {
                   new prcdebugfile(context ).execute(  AV33Pgmname, "Un Sobre") ;
-                  AV34GXLvl22 = 0;
+                  AV34SobreEncontrado = 0;
                   /* Using cursor P00AX3 */
                   pr_default.execute(1, new Object[] {AV8empresaID, AV22filename});
                   // Any envelope already stored for this company under the same file name marks
@@ -182,7 +182,7 @@ namespace GeneXus.Programs {
                      n308SobreeEENomArch = P00AX3_n308SobreeEENomArch[0];
                      A1EmpresaId = P00AX3_A1EmpresaId[0];
                      A236SobreEEId = P00AX3_A236SobreEEId[0];
-                     AV34GXLvl22 = 1;
+                     AV34SobreEncontrado = 1;
                      AV24procesado = true;
                      new prcdebugfile(context ).execute(  AV33Pgmname, "El Sobre ya fue dado de alta en el sistema") ;
                      pr_default.readNext(1);
@@ -190,7 +190,7 @@ namespace GeneXus.Programs {
                   pr_default.close(1);
                   // procesarsobreee is called only when no stored envelope has this name; its
                   // boolean error result becomes 0 or 1.
-                  if ( AV34GXLvl22 == 0 )
+                  if ( AV34SobreEncontrado == 0 )
                   {
                      new prcdebugfile(context ).execute(  AV33Pgmname, "Se va a procesar el Sobre EE") ;
                      // Handlers receive the company and message ids, not the attachment id.
@@ -266,7 +266,7 @@ namespace GeneXus.Programs {
          }
          pr_default.close(0);
          // When no row matches, nothing is updated and the error flag is set.
-         if ( AV32GXLvl2 == 0 )
+         if ( AV32AdjuntoEncontrado == 0 )
          {
             new prcdebugfile(context ).execute(  AV33Pgmname, "El correo no tiene archivos adjuntos") ;
             AV18MailMensajeErrorBool = 1;
@@ -327,9 +327,9 @@ namespace GeneXus.Programs {
          context.Gx_err = 0;
       }
 
-      private short AV32GXLvl2 ;
+      private short AV32AdjuntoEncontrado ;
       private short AV18MailMensajeErrorBool ;
-      private short AV34GXLvl22 ;
+      private short AV34SobreEncontrado ;
       private short AV27ErrCode ;
       private long AV8empresaID ;
       private long AV28MailMensajeId ;

@@ -105,16 +105,16 @@ namespace GeneXus.Programs {
          // decimal separator, so "5000.5" reads as 5000.5.
          new prcgetparm(context ).execute( "TOPE_UI", out  GXt_char1) ;
          AV11TopeUI = NumberUtil.Val( GXt_char1, ".");
-         // AV19GXLvl2 records whether a rate row was found; it stays 0 when no rate is dated on or
-         // before the issue date.
-         AV19GXLvl2 = 0;
+         // AV19CotizacionEncontrada records whether a rate row was found; it stays 0 when no rate is
+         // dated on or before the issue date.
+         AV19CotizacionEncontrada = 0;
          /* Using cursor P00052 */
          pr_default.execute(0, new Object[] {AV12FEIDDocFchEmis});
          while ( (pr_default.getStatus(0) != 101) )
          {
             A186UIFechaCotizacion = P00052_A186UIFechaCotizacion[0];
             A187UIMontoCotizacion = P00052_A187UIMontoCotizacion[0];
-            AV19GXLvl2 = 1;
+            AV19CotizacionEncontrada = 1;
             AV13UIMontoCotizacion = A187UIMontoCotizacion;
             // Skipping the division on a zero rate avoids a DivideByZeroException.
             if ( AV13UIMontoCotizacion != 0 )
@@ -128,7 +128,7 @@ namespace GeneXus.Programs {
          pr_default.close(0);
          // With no rate found the amount counts as 0 units, so it exceeds the limit only when the
          // limit is 0 or below.
-         if ( AV19GXLvl2 == 0 )
+         if ( AV19CotizacionEncontrada == 0 )
          {
             AV13UIMontoCotizacion = 0;
             AV14TotalUI = 0;
@@ -176,7 +176,7 @@ namespace GeneXus.Programs {
          context.Gx_err = 0;
       }
 
-      private short AV19GXLvl2 ;
+      private short AV19CotizacionEncontrada ;
       private decimal AV15total ;
       private decimal AV11TopeUI ;
       private decimal A187UIMontoCotizacion ;

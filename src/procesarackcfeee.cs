@@ -70,28 +70,28 @@ namespace GeneXus.Programs {
          {
             // The company is the issuer's, as procesaracksobreee finds it; 0 when none matches.
             AV17LecturaEmpresaID = AV8empresaID;
-            AV19GXLvl45 = 0;
+            AV19EmpresaEncontrada = 0;
             /* Using cursor P00063 */
             pr_default.execute(1, new Object[] {AV16SobreEERUTEmisor});
             while ( (pr_default.getStatus(1) != 101) )
             {
-               AV19GXLvl45 = 1;
+               AV19EmpresaEncontrada = 1;
                AV17LecturaEmpresaID = P00063_A1EmpresaId[0];
                pr_default.readNext(1);
             }
             pr_default.close(1);
-            if ( AV19GXLvl45 == 0 )
+            if ( AV19EmpresaEncontrada == 0 )
             {
                AV17LecturaEmpresaID = 0;
             }
-            AV20GXLvl52 = 0;
+            AV20SobreEncontrado = 0;
             /* Using cursor P00064 */
             pr_default.execute(2, new Object[] {AV17LecturaEmpresaID, AV15ACKCFE.gxTpr_Caratula.gxTpr_Idemisor});
             while ( (pr_default.getStatus(2) != 101) )
             {
                A1EmpresaId = P00064_A1EmpresaId[0];
                A236SobreEEId = P00064_A236SobreEEId[0];
-               AV20GXLvl52 = 1;
+               AV20SobreEncontrado = 1;
                A243SobreEEACKCFERecGen = 1;
                /* Using cursor P00065 */
                pr_default.execute(3, new Object[] {A243SobreEEACKCFERecGen, A1EmpresaId, A236SobreEEId});
@@ -101,22 +101,22 @@ namespace GeneXus.Programs {
                break;
             }
             pr_default.close(2);
-            if ( AV20GXLvl52 == 0 )
+            if ( AV20SobreEncontrado == 0 )
             {
                AV10errorMsg = "No se encontro el sobre";
                AV11error = true;
             }
             else
             {
-               AV21GXV1 = 1;
-               while ( AV21GXV1 <= AV15ACKCFE.gxTpr_Ackcfe_det.Count )
+               AV21DetalleIndice = 1;
+               while ( AV21DetalleIndice <= AV15ACKCFE.gxTpr_Ackcfe_det.Count )
                {
-                  AV22ACKCFE_Det = AV15ACKCFE.gxTpr_Ackcfe_det.Item(AV21GXV1);
+                  AV22ACKCFE_Det = AV15ACKCFE.gxTpr_Ackcfe_det.Item(AV21DetalleIndice);
                   /* Using cursor P00066 */
                   pr_default.execute(4, new Object[] {AV22ACKCFE_Det.gxTpr_Estado, AV17LecturaEmpresaID, AV18SobreEEId, AV22ACKCFE_Det.gxTpr_Tipocfe, AV22ACKCFE_Det.gxTpr_Serie, AV22ACKCFE_Det.gxTpr_Nrocfe});
                   pr_default.close(4);
                   dsDefault.SmartCacheProvider.SetUpdated("FEFactura") ;
-                  AV21GXV1 = AV21GXV1+1;
+                  AV21DetalleIndice = AV21DetalleIndice+1;
                }
             }
          }
@@ -162,10 +162,10 @@ namespace GeneXus.Programs {
          );
       }
 
-      private short AV19GXLvl45 ;
-      private short AV20GXLvl52 ;
+      private short AV19EmpresaEncontrada ;
+      private short AV20SobreEncontrado ;
       private short A243SobreEEACKCFERecGen ;
-      private int AV21GXV1 ;
+      private int AV21DetalleIndice ;
       private long AV8empresaID ;
       private long AV9MailMensajeId ;
       private long A282MailMensajeId ;

@@ -166,23 +166,23 @@ namespace GeneXus.Programs
 				// last matching company, and with no match it is forced to 0 instead of keeping
 				// the caller's id.
 				AV32LecturaEmpresaID = AV10empresaID;
-				AV37GXLvl46 = 0;
+				AV37EmpresaEncontrada = 0;
 				/* Using cursor P003S3 */
 				pr_default.execute(1, new Object[] {AV27SobreEERUTEmisor});
 				while ( (pr_default.getStatus(1) != 101) )
 				{
 					A169EmpresaRUC = P003S3_A169EmpresaRUC[0];
 					A1EmpresaId = P003S3_A1EmpresaId[0];
-					AV37GXLvl46 = 1;
+					AV37EmpresaEncontrada = 1;
 					AV32LecturaEmpresaID = A1EmpresaId;
 					pr_default.readNext(1);
 				}
 				pr_default.close(1);
-				if ( AV37GXLvl46 == 0 )
+				if ( AV37EmpresaEncontrada == 0 )
 				{
 					AV32LecturaEmpresaID = 0;
 				}
-				AV38GXLvl53 = 0;
+				AV38SobreEncontrado = 0;
 				/* Using cursor P003S4 */
 				pr_default.execute(2, new Object[] {AV32LecturaEmpresaID, AV8ACKSobre.gxTpr_Caratula.gxTpr_Idemisor, AV27SobreEERUTEmisor, AV28SobreEERUTReceptor});
 				while ( (pr_default.getStatus(2) != 101) )
@@ -207,7 +207,7 @@ namespace GeneXus.Programs
 					n237SobreEEFecha = P003S4_n237SobreEEFecha[0];
 					A308SobreeEENomArch = P003S4_A308SobreeEENomArch[0];
 					n308SobreeEENomArch = P003S4_n308SobreeEENomArch[0];
-					AV38GXLvl53 = 1;
+					AV38SobreEncontrado = 1;
 					// The state is copied from the acknowledgement as received; only "BS" also
 					// marks the per-invoice acknowledgement as generated.
 					A241SobreEEEstado = AV8ACKSobre.gxTpr_Detalle.gxTpr_Estado;
@@ -239,7 +239,7 @@ namespace GeneXus.Programs
 				pr_default.close(2);
 				// No matching envelope is reported as an error, which also keeps the rejection
 				// reasons and invoices below from being touched.
-				if ( AV38GXLvl53 == 0 )
+				if ( AV38SobreEncontrado == 0 )
 				{
 					AV19errorMsg = "No se encontro el sobre";
 					AV12error = true;
@@ -255,13 +255,13 @@ namespace GeneXus.Programs
 						pr_default.execute(4, new Object[] {AV32LecturaEmpresaID, AV16SobreEEId});
 						pr_default.close(4);
 						dsDefault.SmartCacheProvider.SetUpdated("SobreEERechazo") ;
-						AV40GXV1 = 1;
+						AV40MotivoIndice = 1;
 						// Item is 1-based, hence the counter starting at 1 and running up to Count
 						// inclusive; an empty reason list just leaves the envelope with no
 						// reasons.
-						while ( AV40GXV1 <= AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Count )
+						while ( AV40MotivoIndice <= AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Count )
 						{
-							AV17ACKMotivosRechazoCF = AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Item(AV40GXV1);
+							AV17ACKMotivosRechazoCF = AV8ACKSobre.gxTpr_Detalle.gxTpr_Motivosrechazo.Item(AV40MotivoIndice);
 							A1EmpresaId = AV32LecturaEmpresaID;
 							A236SobreEEId = AV16SobreEEId;
 							n236SobreEEId = false;
@@ -283,7 +283,7 @@ namespace GeneXus.Programs
 								context.Gx_err = 0;
 								Gx_emsg = "";
 							}
-							AV40GXV1 = AV40GXV1+1;
+							AV40MotivoIndice = AV40MotivoIndice+1;
 						}
 						/* Using cursor P003S8 */
 						pr_default.execute(6, new Object[] {AV32LecturaEmpresaID, AV16SobreEEId});
@@ -433,13 +433,13 @@ namespace GeneXus.Programs
 
 		private short AV14desde ;
 		private short AV15largo ;
-		private short AV37GXLvl46 ;
-		private short AV38GXLvl53 ;
+		private short AV37EmpresaEncontrada ;
+		private short AV38SobreEncontrado ;
 		private short A360SobreEEExterno ;
 		private short A243SobreEEACKCFERecGen ;
 		private short A242SobreEEACKSobreRecGen ;
 		private short A310FEFacturaEsExterna ;
-		private int AV40GXV1 ;
+		private int AV40MotivoIndice ;
 		private long AV10empresaID ;
 		private long AV18MailMensajeId ;
 		private long A282MailMensajeId ;

@@ -67,16 +67,16 @@ namespace GeneXus.Programs {
          pr_default.close(0);
          if ( ! AV11error )
          {
-            AV16GXV1 = 1;
-            while ( AV16GXV1 <= AV15RECH.gxTpr_Cfe.Count )
+            AV16CFEIndice = 1;
+            while ( AV16CFEIndice <= AV15RECH.gxTpr_Cfe.Count )
             {
-               AV17CFE = AV15RECH.gxTpr_Cfe.Item(AV16GXV1);
+               AV17CFE = AV15RECH.gxTpr_Cfe.Item(AV16CFEIndice);
                A315FEFacturaAnuladaDGI = 1;
                /* Using cursor P00073 */
                pr_default.execute(1, new Object[] {A315FEFacturaAnuladaDGI, AV8empresaID, AV17CFE.gxTpr_Tipocfe, AV17CFE.gxTpr_Serie, AV17CFE.gxTpr_Nrocfe});
                pr_default.close(1);
                dsDefault.SmartCacheProvider.SetUpdated("FEFactura") ;
-               AV16GXV1 = AV16GXV1+1;
+               AV16CFEIndice = AV16CFEIndice+1;
             }
          }
          cleanup();
@@ -111,7 +111,7 @@ namespace GeneXus.Programs {
       }
 
       private short A315FEFacturaAnuladaDGI ;
-      private int AV16GXV1 ;
+      private int AV16CFEIndice ;
       private long AV8empresaID ;
       private long AV9MailMensajeId ;
       private long A282MailMensajeId ;
