@@ -231,7 +231,7 @@ namespace GeneXus.Data.NTier
             cmd.ExecuteNonQuery();
             Status = 0;
          }
-         catch ( SqliteException e ) when ( e.SqliteExtendedErrorCode == 1555 || e.SqliteExtendedErrorCode == 2067 )
+         catch ( SqliteException e ) when ( e.SqliteExtendedErrorCode == SQLitePCL.raw.SQLITE_CONSTRAINT_PRIMARYKEY || e.SqliteExtendedErrorCode == SQLitePCL.raw.SQLITE_CONSTRAINT_UNIQUE )
          {
             Status = 1;
          }
